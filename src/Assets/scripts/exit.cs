@@ -25,7 +25,7 @@ public class exit : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("SophiaRunning", 0) == 1)
         {
-            if (File.Exists(PlayerPrefs.GetString("workingDir") + @"\SophiaBrain\storedDatas\isRunning.txt"))
+            if (File.Exists(PlayerPrefs.GetString("workingDir") + @"/SophiaBrain/storedDatas/isRunning.txt"))
             {
                 _running.gameObject.SetActive(false);
                 _closing.gameObject.SetActive(true);

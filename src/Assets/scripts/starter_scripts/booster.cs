@@ -32,7 +32,7 @@ public class booster : MonoBehaviour
     {
         temp = AppDomain.CurrentDomain.BaseDirectory;
         PlayerPrefs.SetString("workingDir", temp);
-        File.WriteAllText(temp + @"\SophiaBrain\storedDatas\workingDir.txt", temp + @"\SophiaBrain\Sophia.py");
+        File.WriteAllText(temp + @"/SophiaBrain/storedDatas/workingDir.txt", temp + @"/SophiaBrain/Sophia.py");
 
         _analayze.gameObject.SetActive(false);
         _startUp.gameObject.SetActive(false);
@@ -63,7 +63,7 @@ public class booster : MonoBehaviour
 
     void Update()
     {
-        if (File.Exists(temp + @"\SophiaBrain\storedDatas\requestDownlanded.txt"))
+        if (File.Exists(temp + @"/SophiaBrain/storedDatas/requestDownlanded.txt"))
         {
             PlayerPrefs.SetInt("req", 1);
         }
@@ -144,7 +144,7 @@ public class booster : MonoBehaviour
             StartCoroutine(noWifiConnection());
         }
 
-        if (File.Exists(temp + @"\SophiaBrain\Sophia.py"))
+        if (File.Exists(temp + @"/SophiaBrain/Sophia.py"))
         {
             isStop = false;
         }
@@ -167,7 +167,7 @@ public class booster : MonoBehaviour
                     UseShellExecute = false,
                     RedirectStandardOutput = false,
                     RedirectStandardError = true,
-                    WorkingDirectory = temp + @"\SophiaBrain",
+                    WorkingDirectory = temp + @"/SophiaBrain",
                     FileName = Path.Combine(Environment.SystemDirectory, "cmd.exe"),
                     RedirectStandardInput = true
                 }
@@ -176,7 +176,7 @@ public class booster : MonoBehaviour
         thread.Start();
 
         thread.StandardInput.WriteLine("cls");
-        thread.StandardInput.WriteLine("python \"" + temp + @"\SophiaBrain\Sophia.py" + "\"");
+        thread.StandardInput.WriteLine("python \"" + temp + @"/SophiaBrain/Sophia.py" + "\"");
     }
 
     IEnumerator wait7()
@@ -185,7 +185,7 @@ public class booster : MonoBehaviour
         yield return new WaitForSeconds(7f);
         reqDowlanding.gameObject.SetActive(false);
         PlayerPrefs.SetInt("SophiaRunning", 1);
-        if (File.Exists(PlayerPrefs.GetString("workingDir") + @"\SophiaBrain\storedDatas\isRunning.txt"))
+        if (File.Exists(PlayerPrefs.GetString("workingDir") + @"/SophiaBrain/storedDatas/isRunning.txt"))
         {
             _startUp.gameObject.SetActive(false);
             _running.gameObject.SetActive(true);
@@ -198,10 +198,10 @@ public class booster : MonoBehaviour
 
     void running()
     {   
-        if (File.Exists(temp + @"\SophiaBrain\storedDatas\requestDownlanded.txt"))
+        if (File.Exists(temp + @"/SophiaBrain/storedDatas/requestDownlanded.txt"))
         {
             PlayerPrefs.SetInt("SophiaRunning", 1);
-            if (File.Exists(PlayerPrefs.GetString("workingDir")+@"\SophiaBrain\storedDatas\isRunning.txt"))
+            if (File.Exists(PlayerPrefs.GetString("workingDir")+@"/SophiaBrain/storedDatas/isRunning.txt"))
                {
                 _startUp.gameObject.SetActive(false);
                 _running.gameObject.SetActive(true);
