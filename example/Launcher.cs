@@ -2,6 +2,7 @@
 // scene's objects, attaches the scripts and wires their fields, and runs the frame loop with the console as screen and mouse.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -52,6 +53,9 @@ public static class Launcher
         };
     }
 
+    // what the screen shows: the scene's active objects, less those that only hold a script
+    public static IEnumerable<GameObject> Visible() => Player.Objects.Where(o => o.activeInHierarchy && o.GetComponent<MonoBehaviour>() == null);
+
     // one line typed at the console: a settings field's edit, or a click on the button of that name
     public static void Handle(string line)
     {
@@ -77,9 +81,7 @@ public static class Launcher
         Player.Run("startingScene", () =>
         {
             while (typed.TryDequeue(out var line)) Handle(line);
-            var screen = Player.Scene + ": " + string.Join(", ", Player.Objects
-                .Where(o => o.activeInHierarchy && o.GetComponent<MonoBehaviour>() == null)
-                .Select(o => o.GetComponent<Text>() is Text text ? o.name + " " + text.text : o.name));
+            var screen = Player.Scene + ": " + string.Join(", ", Visible().Select(o => o.GetComponent<Text>() is Text text ? o.name + " " + text.text : o.name));
             if (screen != shown) Console.WriteLine(shown = screen);
         });
     }

@@ -37,7 +37,7 @@ public class LauncherTests : IDisposable
         return false;
     }
 
-    static bool Shown(string name) => Player.Objects.Any(o => o.name == name && o.activeInHierarchy && o.GetComponent<MonoBehaviour>() == null);
+    static bool Shown(string name) => Launcher.Visible().Any(o => o.name == name);
     static string Text(string name) => Player.Objects.First(o => o.name == name).GetComponent<UnityEngine.UI.Text>().text;
 
     static void Go(string scene)
@@ -69,9 +69,10 @@ public class LauncherTests : IDisposable
     [Fact]
     public void LoadingScreenCountsDownResetsTheSessionAndReachesTheMenu()
     {
-        foreach (var flag in new[] { "SophiaRunning", "countine", "reqCheck", "req" }) PlayerPrefs.SetInt(flag, 1);
+        var flags = new[] { "SophiaRunning", "countine", "reqCheck", "req" };
+        foreach (var flag in flags) PlayerPrefs.SetInt(flag, 1);
         Go("startingScene");
-        foreach (var flag in new[] { "SophiaRunning", "countine", "reqCheck", "req" }) Assert.Equal(0, PlayerPrefs.GetInt(flag, 1));
+        foreach (var flag in flags) Assert.Equal(0, PlayerPrefs.GetInt(flag, 1));
         Assert.True(Shown("3") && !Shown("2") && !Shown("1"));
         Assert.True(Until(() => Shown("2") && !Shown("3")));
         Assert.True(Until(() => Shown("1") && !Shown("2")));
