@@ -209,17 +209,17 @@ public class LauncherTests : IDisposable
     }
 
     [Fact]
-    public void WithoutSophiaPyIncorrectPathShowsAndNothingStarts()
+    public void WithoutSophiaBrainIncorrectPathShowsNothingStartsAndRestartStillWorks()
     {
-        File.Move(brain + "Sophia.py", brain + "Sophia.py.away");
+        Directory.Move(brain, brain.TrimEnd('/') + ".away");
         try
         {
             Menu();
             Assert.True(Until(() => Shown("IncorrectPath") && !Shown("analayze"), 1));
             Assert.False(Until(() => Shown("startUp"), 3));
-            Assert.False(File.Exists(data + "isRunning.txt"));
+            Click("restart", "startingScene");
         }
-        finally { File.Move(brain + "Sophia.py.away", brain + "Sophia.py"); }
+        finally { Directory.Move(brain.TrimEnd('/') + ".away", brain); }
     }
 
     [Fact]

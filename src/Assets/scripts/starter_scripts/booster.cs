@@ -32,7 +32,10 @@ public class booster : MonoBehaviour
     {
         temp = AppDomain.CurrentDomain.BaseDirectory;
         PlayerPrefs.SetString("workingDir", temp);
-        File.WriteAllText(temp + @"/SophiaBrain/storedDatas/workingDir.txt", temp + @"/SophiaBrain/Sophia.py");
+        if (Directory.Exists(temp + @"/SophiaBrain/storedDatas"))
+        {
+            File.WriteAllText(temp + @"/SophiaBrain/storedDatas/workingDir.txt", temp + @"/SophiaBrain/Sophia.py");
+        }
 
         _analayze.gameObject.SetActive(false);
         _startUp.gameObject.SetActive(false);
@@ -130,7 +133,10 @@ public class booster : MonoBehaviour
     {
         _running.gameObject.SetActive(false);
         string s = "1";
-        File.WriteAllText(temp + "/SophiaBrain/storedDatas/exit.txt", s);
+        if (Directory.Exists(temp + "/SophiaBrain/storedDatas"))
+        {
+            File.WriteAllText(temp + "/SophiaBrain/storedDatas/exit.txt", s);
+        }
         PlayerPrefs.SetInt("SophiaRunning", 0);
         SceneManager.LoadScene("startingScene");
     }
