@@ -29,8 +29,7 @@ public class exit : MonoBehaviour
             {
                 _running.gameObject.SetActive(false);
                 _closing.gameObject.SetActive(true);
-                string s = "1";
-                File.WriteAllText(PlayerPrefs.GetString("workingDir") + "/SophiaBrain/storedDatas/exit.txt", s);
+                File.WriteAllText(PlayerPrefs.GetString("workingDir") + "/SophiaBrain/storedDatas/exit.txt", "1");
                 yield return new WaitForSeconds(6);
                 PlayerPrefs.SetInt("SophiaRunning", 0);
                 PlayerPrefs.SetInt("countine", 0);

@@ -132,10 +132,9 @@ public class booster : MonoBehaviour
     void res()
     {
         _running.gameObject.SetActive(false);
-        string s = "1";
         if (Directory.Exists(temp + "/SophiaBrain/storedDatas"))
         {
-            File.WriteAllText(temp + "/SophiaBrain/storedDatas/exit.txt", s);
+            File.WriteAllText(temp + "/SophiaBrain/storedDatas/exit.txt", "1");
         }
         PlayerPrefs.SetInt("SophiaRunning", 0);
         SceneManager.LoadScene("startingScene");

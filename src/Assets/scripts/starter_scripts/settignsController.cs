@@ -37,15 +37,13 @@ public class settignsController : MonoBehaviour
     public void ReadStringInputFromLon(string s)
     {
         PlayerPrefs.SetString("lon", s);
-        string aa = s;
-        File.WriteAllText(PlayerPrefs.GetString("workingDir")+@"/SophiaBrain/storedDatas/lon.txt", aa);
+        File.WriteAllText(PlayerPrefs.GetString("workingDir")+@"/SophiaBrain/storedDatas/lon.txt", s);
     }
 
     public void ReadStringInputFromLat(string s)
     {
         PlayerPrefs.SetString("lat", s);
-        string aa = s;
-        File.WriteAllText(PlayerPrefs.GetString("workingDir") + @"/SophiaBrain/storedDatas/lat.txt", aa);
+        File.WriteAllText(PlayerPrefs.GetString("workingDir") + @"/SophiaBrain/storedDatas/lat.txt", s);
     }
 
     public void ReadStringInputFromTimeOut(string s)
@@ -72,8 +70,7 @@ public class settignsController : MonoBehaviour
             _invalid.gameObject.SetActive(false);
         }
 
-        string aa = s;
-        File.WriteAllText(PlayerPrefs.GetString("workingDir") + @"/SophiaBrain/storedDatas/timeOut.txt", aa);
+        File.WriteAllText(PlayerPrefs.GetString("workingDir") + @"/SophiaBrain/storedDatas/timeOut.txt", s);
     }
 
     public void ReadStringInputFromAmbient(bool value)
@@ -89,7 +86,6 @@ public class settignsController : MonoBehaviour
             ambientValue = "0";
             PlayerPrefs.SetInt("ambient", 0);
         }
-        string s = ambientValue;
-        File.WriteAllText(PlayerPrefs.GetString("workingDir") + @"/SophiaBrain/storedDatas/ambient.txt", s);
+        File.WriteAllText(PlayerPrefs.GetString("workingDir") + @"/SophiaBrain/storedDatas/ambient.txt", ambientValue);
     }
 }
