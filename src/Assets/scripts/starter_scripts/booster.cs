@@ -25,16 +25,16 @@ public class booster : MonoBehaviour
 
     int runningSophia;
     int exit;
-    string temp;
+    string workingDir;
 
     // Start is called before the first frame update
     void Start()
     {
-        temp = AppDomain.CurrentDomain.BaseDirectory;
-        PlayerPrefs.SetString("workingDir", temp);
-        if (Directory.Exists(temp + @"/SophiaBrain/storedDatas"))
+        workingDir = AppDomain.CurrentDomain.BaseDirectory;
+        PlayerPrefs.SetString("workingDir", workingDir);
+        if (Directory.Exists(workingDir + @"/SophiaBrain/storedDatas"))
         {
-            File.WriteAllText(temp + @"/SophiaBrain/storedDatas/workingDir.txt", temp + @"/SophiaBrain/Sophia.py");
+            File.WriteAllText(workingDir + @"/SophiaBrain/storedDatas/workingDir.txt", workingDir + @"/SophiaBrain/Sophia.py");
         }
 
         _analayze.gameObject.SetActive(false);
@@ -66,7 +66,7 @@ public class booster : MonoBehaviour
 
     void Update()
     {
-        if (File.Exists(temp + @"/SophiaBrain/storedDatas/requestDownlanded.txt"))
+        if (File.Exists(workingDir + @"/SophiaBrain/storedDatas/requestDownlanded.txt"))
         {
             PlayerPrefs.SetInt("req", 1);
         }
@@ -132,9 +132,9 @@ public class booster : MonoBehaviour
     void res()
     {
         _running.gameObject.SetActive(false);
-        if (Directory.Exists(temp + "/SophiaBrain/storedDatas"))
+        if (Directory.Exists(workingDir + "/SophiaBrain/storedDatas"))
         {
-            File.WriteAllText(temp + "/SophiaBrain/storedDatas/exit.txt", "1");
+            File.WriteAllText(workingDir + "/SophiaBrain/storedDatas/exit.txt", "1");
         }
         PlayerPrefs.SetInt("SophiaRunning", 0);
         SceneManager.LoadScene("startingScene");
@@ -149,7 +149,7 @@ public class booster : MonoBehaviour
             StartCoroutine(noWifiConnection());
         }
 
-        if (File.Exists(temp + @"/SophiaBrain/Sophia.py"))
+        if (File.Exists(workingDir + @"/SophiaBrain/Sophia.py"))
         {
             isStop = false;
         }
@@ -164,7 +164,7 @@ public class booster : MonoBehaviour
         _analayze.gameObject.SetActive(false);
         _startUp.gameObject.SetActive(true);
 
-        var thread = new Process
+        var process = new Process
         {
             StartInfo =
                 {
@@ -172,16 +172,16 @@ public class booster : MonoBehaviour
                     UseShellExecute = false,
                     RedirectStandardOutput = false,
                     RedirectStandardError = true,
-                    WorkingDirectory = temp + @"/SophiaBrain",
+                    WorkingDirectory = workingDir + @"/SophiaBrain",
                     FileName = Path.Combine(Environment.SystemDirectory, "cmd.exe"),
                     RedirectStandardInput = true
                 }
         };
 
-        thread.Start();
+        process.Start();
 
-        thread.StandardInput.WriteLine("cls");
-        thread.StandardInput.WriteLine("python \"" + temp + @"/SophiaBrain/Sophia.py" + "\"");
+        process.StandardInput.WriteLine("cls");
+        process.StandardInput.WriteLine("python \"" + workingDir + @"/SophiaBrain/Sophia.py" + "\"");
     }
 
     IEnumerator wait7()
@@ -203,7 +203,7 @@ public class booster : MonoBehaviour
 
     void running()
     {   
-        if (File.Exists(temp + @"/SophiaBrain/storedDatas/requestDownlanded.txt"))
+        if (File.Exists(workingDir + @"/SophiaBrain/storedDatas/requestDownlanded.txt"))
         {
             PlayerPrefs.SetInt("SophiaRunning", 1);
             if (File.Exists(PlayerPrefs.GetString("workingDir")+@"/SophiaBrain/storedDatas/isRunning.txt"))
